@@ -91,7 +91,7 @@ public class ObjectPooling : MonoBehaviour
     /// <summary>
     /// Retrieves an iobject from the pool(of specific type), and returns it as a gameobject, with option to extend the pool
     /// </summary>
-    public GameObject GetObject(string objectType, bool add)
+    public GameObject GetObject(string objectType, bool add = true)
     {
         // Returns the first inactive object without activating it; the caller must place it and
         // call SetActive(true), or it may be handed out again.

@@ -112,7 +112,7 @@ public class PatternShop : MonoBehaviour
             img.transform.GetChild(0).gameObject.SetActive(false);
 
             Priretro.Analytics.AnalyticsController.RegisterEventUserSpentCurrencyInShop(_CharCost, "Skin_character_"+index);
-            TORVONO.SingletonCrossSceneAutoCreate<TORVONO.FlurryAnalytics>.Instance.LogEventWithParameters("Skin_Character", new Dictionary<string, string>{
+            KHD.FlurryAnalytics.Instance.LogEventWithParameters("Skin_Character", new Dictionary<string, string>{
                 { "Char " + index, "Bought" }
             });
 
