@@ -133,12 +133,7 @@ namespace DG.Tweening
     {
         internal static List<Tween> _Running = new List<Tween>();
 
-        static DOTween()
-        {
-            Engine._OnTweens = Update;
-        }
-
-        static void Update()
+        internal static void Update()
         {
             foreach (Tween t in _Running.ToList())
             {

@@ -764,7 +764,6 @@ namespace UnityEngine
         static Dictionary<(Type, string), MethodInfo> _Methods = new Dictionary<(Type, string), MethodInfo>();
         static float _FixedTime;
         internal static bool _Hold, _InFrame, _InFixed;
-        internal static Action _OnTweens;
 
         /// <summary>Exceptions thrown by the game's code, which the engine logs and survives.</summary>
         public static List<Exception> errors = new List<Exception>();
@@ -1059,7 +1058,7 @@ namespace UnityEngine
                     _Invokes.Remove(t);
                 Send(t.Owner, t.Method);
             }
-            _OnTweens?.Invoke();
+            DG.Tweening.DOTween.Update();
             Visibility();
             while (_ToDestroy.Count > 0)
             {

@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts each test from a new install: static state of the game and the stand-ins back to its
+/// first values, an empty prefs file, and the scenes registered as the start does.
+/// </summary>
+public abstract class Play : IDisposable
+{
+    protected readonly StringWriter Log = new StringWriter();
+    readonly TextWriter _Out = Console.Out;
+
+    protected Play()
+    {
+        Reset();
+        ObscuredPrefs.path = Path.GetTempFileName();
+        Console.SetOut(Log);
+    }
+
+    /// <summary>Every static field of the game and the stand-ins, with its value before any test ran.</summary>
+    static readonly (FieldInfo field, object value)[] Initial = new[] { typeof(GameManager).Assembly, typeof(Engine).Assembly }
+        .SelectMany(a => a.GetTypes()).Where(t => !t.Name.StartsWith("<") && !t.IsGenericTypeDefinition)
+        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+        .Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))).ToArray();
+
+    /// <summary>Values go back as they were; collections and service objects start anew.</summary>
+    static void Reset()
+    {
+        foreach ((FieldInfo field, object value) in Initial)
+            field.SetValue(null, value == null || value is string || value.GetType().IsValueType ? value : Activator.CreateInstance(value.GetType(), true));
+        UnityEngine.Random.InitState(7);
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(_Out);
+        File.Delete(ObscuredPrefs.path);
+    }
+
+    /// <summary>Loads the splash and goes on to the game scene, as after a launch.</summary>
+    protected void Launch(bool waitForSplash = false)
+    {
+        Scenes.Register();
+        if (waitForSplash)
+            Engine.Run(6.2f);
+        else
+            SceneManager.LoadScene(1);
+        Engine.Frame();
+    }
+
+    /// <summary>The next launch: the process-wide state goes, the prefs file stays.</summary>
+    protected void Relaunch()
+    {
+        string prefs = ObscuredPrefs.path;
+        Reset();
+        ObscuredPrefs.path = prefs;
+        Launch();
+    }
+
+    protected static void Click(string name) => Assert.True(Host.Click(name), "no button " + name);
+    protected static void Wait(float seconds) => Engine.Run(seconds);
+    protected static string Screen() => Host.ScreenText();
+
+    /// <summary>A round from the start menu: Play, then the instructions' button on a first run.</summary>
+    protected static void StartRound()
+    {
+        Click("Play");
+        if (MenuManager.instance._CurrentState != GameState.InGame)
+            Click("Go");
+        Wait(0.4f);
+        Assert.Equal(GameState.InGame, MenuManager.instance._CurrentState);
+    }
+}
