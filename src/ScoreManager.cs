@@ -52,13 +52,14 @@ public class ScoreManager : MonoBehaviour
             return;
         }
 
-        // Each threshold fires once; _Diff moves 0 to 1 to 2.
-        if (_Diff == 0 && _ScoreInt > 100)
+        // Each threshold fires once, where Difficulty switches to the medium and then the hard set;
+        // _Diff moves 0 to 1 to 2.
+        if (_Diff == 0 && _ScoreInt > 500)
         {
             SceneSpawner.instance.Difficulty();
             _Diff = 1;
         }
-        else if (_Diff == 1 && _ScoreInt > 500)
+        else if (_Diff == 1 && _ScoreInt > 1000)
         {
             SceneSpawner.instance.Difficulty();
             _Diff = 2;

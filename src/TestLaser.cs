@@ -81,6 +81,15 @@ public class TestLaser : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The first follower to reach the laser starts the search, as SpikeTrigger starts the spikes.
+    /// </summary>
+    private void OnTriggerEnter(Collider c)
+    {
+        if (c.CompareTag("Player"))
+            _CanSearch = true;
+    }
+
     private void Kill()
     {
         // Update calls this every frame while a target is held; the guards keep only one pending

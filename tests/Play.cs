@@ -45,7 +45,7 @@ public abstract class Play : IDisposable
         File.Delete(ObscuredPrefs.path);
     }
 
-    /// <summary>Loads the splash and goes on to the game scene, as after a launch.</summary>
+    /// <summary>Loads the splash and goes on to the game scene, as after a launch, and looks at the menu for a second.</summary>
     protected void Launch(bool waitForSplash = false)
     {
         Scenes.Register();
@@ -53,7 +53,7 @@ public abstract class Play : IDisposable
             Engine.Run(6.2f);
         else
             SceneManager.LoadScene(1);
-        Engine.Frame();
+        Wait(1);
     }
 
     /// <summary>The next launch: the process-wide state goes, the prefs file stays.</summary>
@@ -64,6 +64,35 @@ public abstract class Play : IDisposable
         ObscuredPrefs.path = prefs;
         Launch();
     }
+
+    /// <summary>A round with the given number of starting followers.</summary>
+    protected void Round(int followers)
+    {
+        ObscuredPrefs.SetInt("StartClone", followers);
+        ObscuredPrefs.SetInt("T", 1);
+        ObscuredPrefs.Save();
+        Launch();
+        StartRound();
+    }
+
+    /// <summary>Takes every segment off the track and lays the given ones end to end from z.</summary>
+    protected static void Track(float z, params string[] keys)
+    {
+        foreach (LevelManager l in UnityEngine.Object.FindObjectsOfType<LevelManager>())
+            l.gameObject.SetActive(false);
+        foreach (string key in keys)
+        {
+            GameObject g = ObjectPooling.instance.GetObject(key, false);
+            g.transform.position = new Vector3(0, 0, z);
+            g.SetActive(true);
+            z = g.GetComponent<LevelManager>()._End.position.z;
+        }
+    }
+
+    protected static MoveTowardsObject[] Followers => GameManager.instance._Followers.ToArray();
+
+    /// <summary>Names of the pooled objects of that key now in use.</summary>
+    protected static int InUse(string key) => ObjectPooling.instance.CountActive(key);
 
     protected static void Click(string name) => Assert.True(Host.Click(name), "no button " + name);
     protected static void Wait(float seconds) => Engine.Run(seconds);
