@@ -89,6 +89,9 @@ public abstract class Play : IDisposable
         }
     }
 
+    protected static GameObject Child(Component parent, string name) =>
+        Enumerable.Range(0, parent.transform.childCount).Select(i => parent.transform.GetChild(i).gameObject).First(g => g.name == name);
+
     protected static MoveTowardsObject[] Followers => GameManager.instance._Followers.ToArray();
 
     /// <summary>Names of the pooled objects of that key now in use.</summary>
