@@ -101,12 +101,12 @@ public abstract class Play : IDisposable
     protected static void Wait(float seconds) => Engine.Run(seconds);
     protected static string Screen() => Host.ScreenText();
 
-    /// <summary>A round from the start menu: Play, then the instructions' button on a first run.</summary>
+    /// <summary>A round from the start menu: Play, then the instructions' or the booster popup's button.</summary>
     protected static void StartRound()
     {
         Click("Play");
         if (MenuManager.instance._CurrentState != GameState.InGame)
-            Click("Go");
+            Click(Screen().Contains("[BoostStart]") ? "BoostStart" : "Go");
         Wait(0.4f);
         Assert.Equal(GameState.InGame, MenuManager.instance._CurrentState);
     }
