@@ -21,7 +21,7 @@ namespace Priretro.Ads
         public string banner = "none";
         internal bool _RewardedAvailable = true;
         int _Plays;
-        InterstitialDelegate _Interstitial;
+        internal InterstitialDelegate _Interstitial;
         RewardedVideoDelegate _Rewarded;
         BannerDelegate _Banner;
 

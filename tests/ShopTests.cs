@@ -82,6 +82,8 @@ public class ShopTests : Play
         Assert.Equal(5, GameManager.instance._Gems);
         Assert.Equal(1, ObscuredPrefs.GetInt("CU3"));
         Assert.Equal(3, ObscuredPrefs.GetInt("CS"));
+        Assert.Contains("Resource:Sink:Coins:20:Shop:Skin_character_3", GameAnalyticsSDK.GameAnalytics.events);
+        Assert.Contains("Skin_Character Char 3=Bought", KHD.FlurryAnalytics.Instance.events);
         Click("SkinClose");
         Click("SkinsOpen");
         Wait(0.5f);
