@@ -92,6 +92,9 @@ public abstract class Play : IDisposable
     protected static GameObject Child(Component parent, string name) =>
         Enumerable.Range(0, parent.transform.childCount).Select(i => parent.transform.GetChild(i).gameObject).First(g => g.name == name);
 
+    /// <summary>A UI object of that name, shown or not.</summary>
+    protected static GameObject Ui(string name) => Engine._Objects.First(g => g.name == name && g.transform is RectTransform);
+
     protected static MoveTowardsObject[] Followers => GameManager.instance._Followers.ToArray();
 
     /// <summary>Names of the pooled objects of that key now in use.</summary>

@@ -164,7 +164,7 @@ public class ShopTests : Play
     public void SpinStopsTheWheelOnThePrizeItPickedByWeight()
     {
         Launch();
-        SpinWheel wheel = Child(Object.FindObjectsOfType<RectTransform>().Single(r => r.name == "MenuCanvas"), "SpinWheel").GetComponent<SpinWheel>();
+        SpinWheel wheel = Ui("SpinWheel").GetComponent<SpinWheel>();
         wheel.spawnList = new[] { new SpinWheel.Spawnable { prizeno = 0, weight = 0 }, new SpinWheel.Spawnable { prizeno = 1, weight = 0 },
             new SpinWheel.Spawnable { prizeno = 2, weight = 1 }, new SpinWheel.Spawnable { prizeno = 3, weight = 0 } };
         Click("WheelOpen");
