@@ -584,7 +584,12 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
+        /// <summary>There are no speakers: a sound that starts is named on standard output.</summary>
+        public void Play()
+        {
+            isPlaying = true;
+            Console.WriteLine("Sound: " + (clip == null ? "none" : clip.name));
+        }
         public void Stop() => isPlaying = false;
     }
 

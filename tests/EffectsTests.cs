@@ -79,14 +79,13 @@ public class EffectsTests : Play
         Assert.Equal(2, beams.Count(b => b.activeSelf));
         Transform moving = Object.FindObjectsOfType<MovingLaser>().Single().transform;
         SpriteRenderer flame = Object.FindObjectsOfType<test2>().Single().GetComponent<SpriteRenderer>();
-        SpriteRenderer tinted = beams[1].GetComponent<SpriteRenderer>();
+        SpriteRenderer tinted = Object.FindObjectsOfType<Testttt>().Single().GetComponent<SpriteRenderer>();
         Wait(0.1f);
         Assert.True(moving.localPosition.z > 5);
         Assert.StartsWith("Flame", flame.sprite.name);
         Assert.InRange(System.Math.Abs(flame.transform.localScale.y), 6, 9);
         Assert.True(flame.color.a < 1);
-        if (beams[1].activeSelf)
-            Assert.True(tinted.color.g < 1);
+        Assert.True(tinted.color.g < 1);
         lasers.transform.parent.gameObject.SetActive(false);
         Assert.All(beams, b => Assert.True(b.activeSelf));
         Assert.Equal(Color.white.g, tinted.color.g);

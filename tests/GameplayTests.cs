@@ -153,4 +153,16 @@ public class GameplayTests : Play
         Track(20, "1");
         Assert.Empty(Object.FindObjectsOfType<Gem>());
     }
+
+    [Fact]
+    public void WhenAFollowerDiesTheOneBehindChasesWhatItChased()
+    {
+        Round(3);
+        MoveTowardsObject[] chain = Followers;
+        chain[1].Die(0);
+        Assert.Same(chain[0].transform, chain[2].target);
+        chain[0].Die(0);
+        Assert.Same(GameManager.instance._Target, chain[2].target);
+        Assert.Equal(new[] { chain[2] }, Followers);
+    }
 }

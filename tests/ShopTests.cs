@@ -34,7 +34,10 @@ public class ShopTests : Play
         Assert.Contains("GemTier0", string.Join(",", Object.FindObjectsOfType<UnityEngine.UI.Image>().Select(i => i.name)));
         Assert.Equal(1, ObscuredPrefs.GetInt("GemBonus"));
         Assert.Equal(0.9f, ObscuredPrefs.GetFloat("GemIncrease"), 3);
-        Assert.DoesNotContain("UpgradeTitle", Screen());
+        Wait(1);
+        Click("UpgradeGems");
+        Assert.Equal("20% Gem Increase", Line("UpgradeTitle"));
+        Assert.Equal("<sprite=0>40 BUY NOW", Line("Label"));
     }
 
     [Theory]
