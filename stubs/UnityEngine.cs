@@ -19,9 +19,9 @@ namespace UnityEngine
 
     public enum Space { World, Self }
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-    public enum KeyCode { None, Space, Escape, Return }
-    public enum RuntimePlatform { Android, IPhonePlayer, LinuxPlayer }
-    public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
+    public enum KeyCode { None, Space, Escape }
+    public enum RuntimePlatform { Android, IPhonePlayer }
+    public enum ParticleSystemStopBehavior { StopEmitting }
 
     public struct Vector2
     {
@@ -29,8 +29,6 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 zero => new Vector2(0, 0);
         public static Vector2 one => new Vector2(1, 1);
-        public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
-        public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
@@ -41,7 +39,6 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) : this(x, y, 0) { }
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 up => new Vector3(0, 1, 0);
@@ -58,10 +55,6 @@ namespace UnityEngine
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator *(float d, Vector3 a) => a * d;
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
-        public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;
-        public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
-        public override bool Equals(object o) => o is Vector3 v && v == this;
-        public override int GetHashCode() => x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2;
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
@@ -284,7 +277,6 @@ namespace UnityEngine
 
         public bool activeSelf => _Active;
         public bool activeInHierarchy => _Active && !_Prefab && (transform._Parent == null || transform._Parent.gameObject.activeInHierarchy);
-        public GameObject gameObject => this;
 
         public void SetActive(bool value)
         {
@@ -472,13 +464,12 @@ namespace UnityEngine
         internal float _Left;
     }
 
-    public class YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float _Seconds;
         public WaitForSeconds(float seconds) { _Seconds = seconds; }
     }
-    public sealed class WaitWhile : YieldInstruction
+    public sealed class WaitWhile
     {
         internal Func<bool> _Predicate;
         public WaitWhile(Func<bool> predicate) { _Predicate = predicate; }
@@ -506,7 +497,6 @@ namespace UnityEngine
 
     public class Sprite : Object { }
     public class Mesh : Object { }
-    public class Shader : Object { }
 
     public class AudioClip : Object
     {
@@ -525,7 +515,6 @@ namespace UnityEngine
             _Colors = new Dictionary<string, Color>(source._Colors);
             mainTextureOffset = source.mainTextureOffset;
         }
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Color GetColor(string property) => _Colors.TryGetValue(property, out Color c) ? c : Color.white;
         public void SetColor(string property, Color c) => _Colors[property] = c;
     }
@@ -537,7 +526,6 @@ namespace UnityEngine
         public int sortingOrder;
         [NonSerialized] internal bool _Seen;
         [NonSerialized] bool _OwnMaterial;
-        public bool isVisible => _Seen;
         /// <summary>The renderer's own copy of its material, made on first use.</summary>
         public Material material
         {
@@ -590,7 +578,6 @@ namespace UnityEngine
             isPlaying = true;
             Console.WriteLine("Sound: " + (clip == null ? "none" : clip.name));
         }
-        public void Stop() => isPlaying = false;
     }
 
     public class ParticleSystem : Component
@@ -682,7 +669,7 @@ namespace UnityEngine
     {
         public Vector3 velocity, angularVelocity;
         public float mass = 1f;
-        public bool useGravity = true, isKinematic;
+        public bool useGravity = true;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
@@ -791,7 +778,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a message by name, most derived class first; a returned routine runs as a coroutine.</summary>
-        public static void Send(MonoBehaviour b, string name, params object[] args)
+        internal static void Send(MonoBehaviour b, string name, params object[] args)
         {
             MethodInfo m = Find(b.GetType(), name);
             if (m == null)
@@ -1150,7 +1137,7 @@ namespace UnityEngine
         static void PhysicsStep(float dt)
         {
             List<(BoxCollider box, Rigidbody body)> colliders = LiveColliders().Select(c => (c, c.attachedRigidbody)).ToList();
-            foreach (Rigidbody r in colliders.Select(c => c.body).Where(r => r != null && !r.isKinematic).Distinct().ToList())
+            foreach (Rigidbody r in colliders.Select(c => c.body).Where(r => r != null).Distinct().ToList())
             {
                 if (r.useGravity)
                     r.velocity += Physics.gravity * dt;
