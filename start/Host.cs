@@ -16,6 +16,18 @@ public static class Host
         string[] w = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0)
             return;
+        try
+        {
+            Act(w, line);
+        }
+        catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+        {
+            Console.WriteLine("Unknown action: " + line);
+        }
+    }
+
+    static void Act(string[] w, string line)
+    {
         switch (w[0])
         {
             case "wait":
