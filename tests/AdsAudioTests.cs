@@ -33,7 +33,8 @@ public class AdsAudioTests : Play
         Launch();
         GameManager.instance.Restart();
         Wait(1);
-        Click("FreeGems");
+        Click("UpgradeOpen");
+        Click("ShopFreeGems");
         Assert.Equal(50, GameManager.instance._Gems);
         Assert.Equal(0.7f, MusicController.instance._Source.volume);
         Assert.Equal(1, AudioListener.volume);

@@ -10,7 +10,7 @@ public class EffectsTests : Play
     {
         Launch();
         Assert.NotEqual(0, Ui("Sunburst").transform.localEulerAngles.z);
-        float tilt = Ui("GemIcon").transform.localEulerAngles.z;
+        float tilt = Ui("CurrencyIcon").transform.localEulerAngles.z;
         Assert.True(tilt <= 20.5f || tilt >= 339.5f, "swings within 20 degrees of upright");
         GameObject title = Ui("Title"), play = Ui("Play");
         Click("Play");

@@ -148,19 +148,18 @@ public class ShopTests : Play
     public void RewardButtonPaysFiftyGemsAndHides()
     {
         Launch();
-        Click("FreeGems");
+        Click("UpgradeOpen");
+        Click("ShopFreeGems");
         Assert.Equal(50, GameManager.instance._Gems);
         Wait(0.5f);
-        Assert.Equal("50", Line("StartGems"));
-        Assert.DoesNotContain("[FreeGems]", Screen());
-        AdsController.instance._RewardedAvailable = false;
-        AdManager2.instance.CheckButtons();
-        Click("UpgradeOpen");
+        Assert.Equal("50", Line("ShopGems"));
+        Assert.Equal("50", Line("Gems"));
         Assert.DoesNotContain("[ShopFreeGems]", Screen());
-        AdsController.instance._RewardedAvailable = true;
         AdManager2.instance.CheckButtons();
         Assert.Contains("[ShopFreeGems]", Screen());
-        Assert.Contains("[FreeGems]", Screen());
+        AdsController.instance._RewardedAvailable = false;
+        AdManager2.instance.CheckButtons();
+        Assert.DoesNotContain("[ShopFreeGems]", Screen());
     }
 
     [Fact]
