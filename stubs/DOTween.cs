@@ -185,7 +185,7 @@ namespace DG.Tweening
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t._Ease = ease == Ease.Unset ? Ease.OutQuad : ease; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t._Delay = delay; return t; }
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween { t._Loops = loops; t._LoopType = loopType; return t; }
+        public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween { t._Loops = loops == 0 ? 1 : loops; t._LoopType = loopType; return t; }
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t._Unscaled = isIndependentUpdate; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t._OnComplete = action; return t; }
         public static T Play<T>(this T t) where T : Tween => t;

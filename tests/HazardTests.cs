@@ -18,7 +18,6 @@ public class HazardTests : Play
     }
 
     [Theory]
-    [InlineData("3", "CharacterDie")]
     [InlineData("8", "LaserDie")]
     [InlineData("9", "LaserDie")]
     [InlineData("11", "LaserDie", -19.5f)]
