@@ -755,7 +755,7 @@ namespace UnityEngine
         static HashSet<(Collider, Collider)> _Touching = new HashSet<(Collider, Collider)>();
         static Dictionary<(Type, string), MethodInfo> _Methods = new Dictionary<(Type, string), MethodInfo>();
         static float _FixedTime;
-        internal static bool _Hold, _InFrame, _InFixed;
+        internal static bool _Hold, _InFrame;
 
         /// <summary>Exceptions thrown by the game's code, which the engine logs and survives.</summary>
         public static List<Exception> errors = new List<Exception>();
@@ -1024,11 +1024,9 @@ namespace UnityEngine
             while (_FixedTime >= Time.fixedDeltaTime)
             {
                 _FixedTime -= Time.fixedDeltaTime;
-                _InFixed = true;
                 Time.deltaTime = Time.fixedDeltaTime;
                 Each("FixedUpdate", live);
                 PhysicsStep(Time.fixedDeltaTime);
-                _InFixed = false;
                 Time.deltaTime = frameDelta;
             }
             Each("Update", live);

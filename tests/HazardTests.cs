@@ -94,7 +94,13 @@ public class HazardTests : Play
     [InlineData(10, 3)]
     public void TargetLaserKillsAThirdOfTheFollowersOneAtATime(int followers, int killed)
     {
-        Round(followers);
+        if (followers == 10)
+        {
+            CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("MaxClones", 1);
+            CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("RDS", 3);
+        }
+        Round(followers == 10 ? 1 : followers);
+        Assert.Equal(followers, Followers.Length);
         Track(-10, "6", "1", "1");
         TestLaser laser = Object.FindObjectsOfType<TestLaser>().Single();
         GameObject beam = Child(laser, "Beam");

@@ -39,10 +39,12 @@ public abstract class Play : IDisposable
         UnityEngine.Random.InitState(7);
     }
 
+    /// <summary>No test may leave an exception from the game's code behind.</summary>
     public void Dispose()
     {
         Console.SetOut(_Out);
         File.Delete(ObscuredPrefs.path);
+        Assert.Empty(Engine.errors);
     }
 
     /// <summary>Loads the splash and goes on to the game scene, as after a launch, and looks at the menu for a second.</summary>
