@@ -191,13 +191,11 @@ namespace DG.Tweening
         public static T Play<T>(this T t) where T : Tween => t;
 
         /// <summary>Like the library, a null tween is accepted.</summary>
-        public static void Kill(this Tween t, bool complete = false)
+        public static void Kill(this Tween t)
         {
             if (t == null)
                 return;
             DOTween._Running.Remove(t);
-            if (complete && !t._Killed)
-                t.Complete();
             t._Killed = true;
         }
     }

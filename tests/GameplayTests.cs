@@ -135,7 +135,7 @@ public class GameplayTests : Play
         Assert.Equal(2, ObscuredPrefs.GetInt("GEM"));
         Assert.Contains(Object.FindObjectsOfType<AudioClip2>(), a => a._Clip.name == "Gem");
         Assert.Equal(2, InUse("GetGem"));
-        Assert.Equal("2", Screen().Split('\n').First(l => l.Contains("Gems:")).Split(' ').Last());
+        Assert.Equal("2", Line("Gems"));
     }
 
     [Fact]

@@ -106,6 +106,13 @@ public abstract class Play : IDisposable
     protected static void Wait(float seconds) => Engine.Run(seconds);
     protected static string Screen() => Host.ScreenText();
 
+    /// <summary>What the first shown text of that name says.</summary>
+    protected static string Line(string name)
+    {
+        string line = Screen().Split('\n').First(l => l.Trim().StartsWith(name + ":"));
+        return line.Substring(line.IndexOf(": ") + 2);
+    }
+
     /// <summary>A round from the start menu: Play, then the instructions' or the booster popup's button.</summary>
     protected static void StartRound()
     {

@@ -12,18 +12,18 @@ public class PortalTests : Play
         Followers[0]._Burning = true;
         Track(-5, "5", "1", "1", "1");
         int ticksWhileTeleporting = 0;
-        string shown = ScreenLine("Multiplier");
+        string shown = Line("Multiplier");
         List<int> merging = new List<int>();
         bool split = false;
         for (int i = 0; i < 400; i++)
         {
             Engine.Frame();
-            if (GameSettings._IsTeleporting && ScreenLine("Multiplier") != shown)
+            if (GameSettings._IsTeleporting && Line("Multiplier") != shown)
             {
                 ticksWhileTeleporting++;
-                Assert.Equal("<size=75%>x</size>" + GameSettings._Multipler, ScreenLine("Multiplier"));
+                Assert.Equal("<size=75%>x</size>" + GameSettings._Multipler, Line("Multiplier"));
             }
-            shown = ScreenLine("Multiplier");
+            shown = Line("Multiplier");
             GameManager gm = GameManager.instance;
             if (!split && gm._Followers.Count == 2 && gm._Followers2.Count == 2 && !GameSettings._IsTeleporting)
             {
@@ -44,6 +44,4 @@ public class PortalTests : Play
         Assert.True(ticksWhileTeleporting > 0);
         Assert.False(GameSettings._IsTeleporting);
     }
-
-    static string ScreenLine(string name) => Screen().Split('\n').First(l => l.Contains(name + ":")).Split(": ")[1];
 }

@@ -16,12 +16,6 @@ public class RoundEndTests : Play
         Wait(after);
     }
 
-    static string Line(string name)
-    {
-        string line = Screen().Split('\n').First(l => l.Trim().StartsWith(name + ":"));
-        return line.Substring(line.IndexOf(": ") + 2);
-    }
-
     [Fact]
     public void GameOverCountsUpTheBoughtBonusThenDoublesAndSavesTheBest()
     {

@@ -6,12 +6,6 @@ using Xunit;
 
 public class ShopTests : Play
 {
-    static string Line(string name)
-    {
-        string line = Screen().Split('\n').First(l => l.Trim().StartsWith(name + ":"));
-        return line.Substring(line.IndexOf(": ") + 2);
-    }
-
     void Gems(int gems)
     {
         ObscuredPrefs.SetInt("GEM", gems);
