@@ -191,8 +191,9 @@ public class BonusFunctions : MonoBehaviour {
     {
         if(!open)
         {
-            // Shrinks the panel to zero, then hides it. Opening reactivates it first so the grow
-            // tween is visible.
+            // Shrinks the panel to zero, then hides it, and the Buy button loses its handler so a
+            // closed panel buys nothing. Opening reactivates it first so the grow tween is visible.
+            _Buy.onClick.RemoveAllListeners();
             _Info.DOScale(Vector3.zero, 0.5f).OnComplete(() =>
             _Info.gameObject.SetActive(false));
         }

@@ -16,19 +16,22 @@ public class ShopTests : Play
     [Fact]
     public void UpgradeShowsTheNextTierAndPriceAndBuyingLightsItsIndicator()
     {
-        Gems(25);
+        Gems(45);
         Click("UpgradeOpen");
         Click("UpgradeGems");
         Assert.Equal("10% Gem Increase", Line("UpgradeTitle"));
         Assert.Equal("<sprite=0>20 BUY NOW", Line("Label"));
         Click("UpgradeBuy");
         Wait(1);
-        Assert.Equal(5, GameManager.instance._Gems);
-        Assert.Equal("5", Line("ShopGems"));
+        Assert.Equal(25, GameManager.instance._Gems);
+        Assert.Equal("25", Line("ShopGems"));
         Assert.Contains("GemTier0", string.Join(",", Object.FindObjectsOfType<UnityEngine.UI.Image>().Select(i => i.name)));
         Assert.Equal(1, ObscuredPrefs.GetInt("GemBonus"));
         Assert.Equal(0.9f, ObscuredPrefs.GetFloat("GemIncrease"), 3);
+        Click("UpgradeBuy");
         Wait(1);
+        Assert.Equal(25, GameManager.instance._Gems);
+        Assert.Equal(1, ObscuredPrefs.GetInt("GemBonus"));
         Click("UpgradeGems");
         Assert.Equal("20% Gem Increase", Line("UpgradeTitle"));
         Assert.Equal("<sprite=0>40 BUY NOW", Line("Label"));
