@@ -48,6 +48,8 @@ public class Gem : MonoBehaviour {
         }
     }
 
+#if UNITY_EDITOR
+    // Space previews the pickup in the editor; it awards nothing, so a build leaves it out.
     private void Update()
     {
         if (Input.GetKeyDown(KeyCode.Space))
@@ -72,6 +74,7 @@ public class Gem : MonoBehaviour {
             });
         }
     }
+#endif
 
 	/// <summary>
 	/// Restores the pose pooled gems start from, because the pickup tweens moved, shrank and spun

@@ -314,7 +314,7 @@ public class MenuManager : MonoBehaviour
 
     public void ContinueStart()
     {
-        _ContinueBtn.SetActive(false);
+        _ContinueStartBtn.SetActive(false);
         ResetTime();
         _ScoreMenu.SetActive(true);
         _CurrencyMenu.SetActive(true);

@@ -65,6 +65,7 @@ public class MoveTowardsObject : MonoBehaviour
             for (int i = 0; i < _RendererPattern.Length; i++)
             {
                 _RendererPattern[i].sprite = _Pattern;
+                _RendererPattern[i].gameObject.SetActive(true);
             }
         }
         else
@@ -137,6 +138,9 @@ public class MoveTowardsObject : MonoBehaviour
         // Cancels pending DoJump, delayed death effects and the delayed D deactivation.
         CancelInvoke();
 
+        // Stops the endless fall spin (and any jump turn) and sets the mesh upright for reuse.
+        _Child.DOKill();
+        _Child.localEulerAngles = Vector3.zero;
         _Transform.localScale = Vector3.zero;
     }
 
@@ -338,10 +342,11 @@ public class MoveTowardsObject : MonoBehaviour
 
     /// <summary>
     /// Removes the follower from the matching list in GameManager, then plays the death effect and
-    /// blocks further triggers through _Dead.
+    /// blocks further triggers through _Dead; a pending burn countdown stops, so it cannot die twice.
     /// </summary>
     public void Die(int type)
     {
+        s.Kill();
         if (!_Follower2)
             GameManager.instance.RemoveFollower(this);
         else GameManager.instance.RemoveFollower2(this);

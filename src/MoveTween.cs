@@ -29,6 +29,8 @@ public class MoveTween : MonoBehaviour
 
     public void Disable()
     {
+        // Stops the in-tween, which may loop endlessly, so it cannot fight the way back.
+        _Transform.DOKill();
         _Transform.DOAnchorPos(_Start, _OutDur).SetEase(_OutEase).OnComplete(() =>
         {
             // Hides the parent instead of this element when _HasParent is set.

@@ -101,6 +101,7 @@ public class PatternShop : MonoBehaviour
                 GameManager.instance.AddGem(-_CharCost);
                 MenuManager.instance.GemParticle(false);
                 ObscuredPrefs.SetInt("GEM",GameManager.instance._Gems);
+                Priretro.Analytics.AnalyticsController.RegisterEventUserSpentCurrencyInShop(_CharCost, "Skin_character_"+index);
             }
 
             _Buy.gameObject.SetActive(false);
@@ -111,7 +112,6 @@ public class PatternShop : MonoBehaviour
             img.GetComponent<Image>().color = Color.white;
             img.transform.GetChild(0).gameObject.SetActive(false);
 
-            Priretro.Analytics.AnalyticsController.RegisterEventUserSpentCurrencyInShop(_CharCost, "Skin_character_"+index);
             KHD.FlurryAnalytics.Instance.LogEventWithParameters("Skin_Character", new Dictionary<string, string>{
                 { "Char " + index, "Bought" }
             });

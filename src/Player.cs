@@ -48,11 +48,12 @@ public class Player : MonoBehaviour
     }
 
     /// <summary>
-    /// The death effect spawns before the player object is destroyed.
+    /// The death effect spawns before the player object and its shadow are destroyed.
     /// </summary>
     private void Die()
     {
         Instantiate(_PartDie, transform.position, Quaternion.identity);
+        Destroy(shad.gameObject);
         Destroy(gameObject);
     }
 

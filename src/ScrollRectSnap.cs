@@ -137,8 +137,7 @@ public class ScrollRectSnap : MonoBehaviour
             }
         }
 
-        // The position is built before the snap, so the snapped newX never reaches the panel.
-        panel.anchoredPosition = newPosition;
+        panel.anchoredPosition = new Vector2(newX, newPosition.y);
 
     }
 

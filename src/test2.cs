@@ -9,7 +9,9 @@ public class test2 : MonoBehaviour
 
     private void OnEnable()
     {
-        // Fade speed is randomised once per enable.
+        // Fade speed is randomised once per enable; the last enable's fade and timer stop first.
+        CancelInvoke();
+        GetComponent<SpriteRenderer>().DOKill();
         GetComponent<SpriteRenderer>().DOFade(0.2f, UnityEngine.Random.Range(0.05f, 0.15f)).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InOutFlash);
         Invoke("T", 0.02f);
     }

@@ -17,6 +17,10 @@ public class EffectsTests : Play
         RectTransform hand = (RectTransform)Ui("Hand").transform;
         Wait(0.3f);
         Assert.True(hand.anchoredPosition.y < 0);
+        hand.GetComponent<MoveTween>().Disable();
+        Wait(1);
+        Assert.False(hand.gameObject.activeSelf);
+        Assert.Equal(Vector2.zero, hand.anchoredPosition);
         Click("Go");
         Wait(0.5f);
         Assert.False(title.activeSelf);

@@ -150,6 +150,9 @@ public class GameplayTests : Play
         Track(20, "10");
         Assert.Equal(3, Object.FindObjectsOfType<Gem>().Length);
         Assert.Equal(8f, GameSettings._GemTime, 1);
+        Engine.Key(KeyCode.Space);
+        Wait(1);
+        Assert.Equal(3, Object.FindObjectsOfType<Gem>().Length);
         Track(20, "1");
         Assert.Empty(Object.FindObjectsOfType<Gem>());
     }

@@ -88,9 +88,9 @@ public class RoundEndTests : Play
         Assert.Equal(GameState.InGame, MenuManager.instance._CurrentState);
         Assert.Equal(10f, GameSettings._MainSpeed);
         Assert.Single(GameManager.instance._Followers);
-        Assert.DoesNotContain("[ContinueStart]", Screen());
         Die();
         Assert.DoesNotContain("[Continue]", Screen());
+        Assert.DoesNotContain("[ContinueStart]", Screen());
     }
 
     [Fact]

@@ -543,6 +543,7 @@ namespace Priretro.Analytics
 				{
 					{ "world", world},
 					{ "stage", stage},
+					{ "level", level},
 					{ "Progression", progression }
 			   });
 		}
