@@ -137,7 +137,8 @@ public class ScrollRectSnap : MonoBehaviour
             }
         }
 
-        panel.anchoredPosition = new Vector2(newX, newPosition.y);
+        newPosition.x = newX;
+        panel.anchoredPosition = newPosition;
 
     }
 
