@@ -82,8 +82,8 @@ public class EffectsTests : Play
         GameObject[] beams = Enumerable.Range(0, lasers.transform.childCount).Select(i => lasers.transform.GetChild(i).gameObject).Where(g => g.name == "Laser").ToArray();
         Assert.Equal(2, beams.Count(b => b.activeSelf));
         Transform moving = Object.FindObjectsOfType<MovingLaser>().Single().transform;
-        SpriteRenderer flame = Object.FindObjectsOfType<test2>().Single().GetComponent<SpriteRenderer>();
-        SpriteRenderer tinted = Object.FindObjectsOfType<Testttt>().Single().GetComponent<SpriteRenderer>();
+        SpriteRenderer flame = Object.FindObjectsOfType<SpriteFlicker>().Single().GetComponent<SpriteRenderer>();
+        SpriteRenderer tinted = Object.FindObjectsOfType<TintFlicker>().Single().GetComponent<SpriteRenderer>();
         Wait(0.1f);
         Assert.True(moving.localPosition.z > 5);
         Assert.StartsWith("Flame", flame.sprite.name);

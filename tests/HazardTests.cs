@@ -102,7 +102,7 @@ public class HazardTests : Play
         Round(followers == 10 ? 1 : followers);
         Assert.Equal(followers, Followers.Length);
         Track(-10, "6", "1", "1");
-        TestLaser laser = Object.FindObjectsOfType<TestLaser>().Single();
+        TargetLaser laser = Object.FindObjectsOfType<TargetLaser>().Single();
         GameObject beam = Child(laser, "Beam");
         bool beamSeen = false, soundHeard = false;
         List<int> counts = new List<int>();

@@ -6,7 +6,7 @@ using TMPro;
 /// <summary>
 /// Picks followers one at a time and destroys each with a beam, up to _Limit kills per enable.
 /// </summary>
-public class TestLaser : MonoBehaviour
+public class TargetLaser : MonoBehaviour
 {
     [HideInInspector]
     public bool _CanSearch;

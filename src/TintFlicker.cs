@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using DG.Tweening;
 
-public class Testttt : MonoBehaviour
+public class TintFlicker : MonoBehaviour
 {
     private void OnEnable()
     {
