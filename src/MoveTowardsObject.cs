@@ -36,7 +36,7 @@ public class MoveTowardsObject : MonoBehaviour
     Transform _Child;
     Rigidbody _Rigidbody;
 
-    Sequence s;
+    Sequence _BurnSequence;
 
     private void Awake()
     {
@@ -86,7 +86,6 @@ public class MoveTowardsObject : MonoBehaviour
         _Double = 0;
         _Grounded = false;
         _Fall = false;
-        _Grounded = false;
 
         // Kills leftover scale tweens from a previous life before growing back from the zero scale
         // set in OnDisable.
@@ -105,18 +104,18 @@ public class MoveTowardsObject : MonoBehaviour
                 _Burny.gameObject.SetActive(true);
                 // The fading loop lasts 2.8 seconds in total (0.5 × 3 + 0.2 × 4) and then kills
                 // the follower with the explode death.
-                s = DOTween.Sequence();
-                s.Append(_Burny.DOFade(1f, 0.5f));
-                s.Append(_Burny.DOFade(0.2f, 0.5f));
-                s.Append(_Burny.DOFade(1f, 0.5f));
-                s.Append(_Burny.DOFade(0.2f, 0.2f));
-                s.Append(_Burny.DOFade(1f, 0.2f));
-                s.Append(_Burny.DOFade(0.2f, 0.2f));
-                s.Append(_Burny.DOFade(1f, 0.2f)).OnComplete(() =>
+                _BurnSequence = DOTween.Sequence();
+                _BurnSequence.Append(_Burny.DOFade(1f, 0.5f));
+                _BurnSequence.Append(_Burny.DOFade(0.2f, 0.5f));
+                _BurnSequence.Append(_Burny.DOFade(1f, 0.5f));
+                _BurnSequence.Append(_Burny.DOFade(0.2f, 0.2f));
+                _BurnSequence.Append(_Burny.DOFade(1f, 0.2f));
+                _BurnSequence.Append(_Burny.DOFade(0.2f, 0.2f));
+                _BurnSequence.Append(_Burny.DOFade(1f, 0.2f)).OnComplete(() =>
                 {
                     Die(0);
                 });   
-                s.Play();
+                _BurnSequence.Play();
             }
         }
         
@@ -130,12 +129,12 @@ public class MoveTowardsObject : MonoBehaviour
         _Rigidbody.velocity = Vector3.zero;
 
         // Stops a pending burn sequence so it cannot call Die on an inactive or reused follower.
-        s.Kill();
+        _BurnSequence.Kill();
         _Burning = false;
         target = null;
         _Fall = false;
 
-        // Cancels pending DoJump, delayed death effects and the delayed D deactivation.
+        // Cancels pending DoJump, delayed death effects and the delayed Deactivate.
         CancelInvoke();
 
         // Stops the endless fall spin (and any jump turn) and sets the mesh upright for reuse.
@@ -321,20 +320,20 @@ public class MoveTowardsObject : MonoBehaviour
             if (!_Burning)
             {
                 _Burny.gameObject.SetActive(true);
-                s = DOTween.Sequence();
-                s.Append(_Burny.DOFade(1f, 0.5f));
-                s.Append(_Burny.DOFade(0.2f, 0.5f));
-                s.Append(_Burny.DOFade(1f, 0.5f));
-                s.Append(_Burny.DOFade(0.2f, 0.5f));
-                s.Append(_Burny.DOFade(1f, 0.5f));
-                s.Append(_Burny.DOFade(0.2f, 0.2f));
-                s.Append(_Burny.DOFade(1f, 0.2f));
-                s.Append(_Burny.DOFade(0.2f, 0.2f));
-                s.Append(_Burny.DOFade(1f, 0.2f)).OnComplete(() =>
+                _BurnSequence = DOTween.Sequence();
+                _BurnSequence.Append(_Burny.DOFade(1f, 0.5f));
+                _BurnSequence.Append(_Burny.DOFade(0.2f, 0.5f));
+                _BurnSequence.Append(_Burny.DOFade(1f, 0.5f));
+                _BurnSequence.Append(_Burny.DOFade(0.2f, 0.5f));
+                _BurnSequence.Append(_Burny.DOFade(1f, 0.5f));
+                _BurnSequence.Append(_Burny.DOFade(0.2f, 0.2f));
+                _BurnSequence.Append(_Burny.DOFade(1f, 0.2f));
+                _BurnSequence.Append(_Burny.DOFade(0.2f, 0.2f));
+                _BurnSequence.Append(_Burny.DOFade(1f, 0.2f)).OnComplete(() =>
                 {
                     Die(0);
                 });
-                s.Play();
+                _BurnSequence.Play();
                 _Burning = true;
             }
         }
@@ -346,7 +345,7 @@ public class MoveTowardsObject : MonoBehaviour
     /// </summary>
     public void Die(int type)
     {
-        s.Kill();
+        _BurnSequence.Kill();
         if (!_Follower2)
             GameManager.instance.RemoveFollower(this);
         else GameManager.instance.RemoveFollower2(this);
@@ -361,14 +360,14 @@ public class MoveTowardsObject : MonoBehaviour
     void DeathParticle(int type)
     {
         // Delay before deactivation, long enough for the chosen death animation to play.
-        float f = 0f;
+        float delay = 0f;
         switch (type)
         {
             // -1 is a teleport-out: the follower shrinks over 0.25 seconds and is disabled at 0.3
             // seconds.
             case -1:
                 _Transform.DOScale(Vector3.zero, 0.25f);
-                f = 0.3f;
+                delay = 0.3f;
                 GameObject g = Instantiate(_Teleport, _Transform.position, Quaternion.identity);
                 g.transform.localScale = Vector3.one;
                 break;
@@ -386,51 +385,51 @@ public class MoveTowardsObject : MonoBehaviour
                 }
                 break;
             case 2:
-                f = 3f;
+                delay = 3f;
                 FallDown();
                 break;
             case 3:
-                f = .15f;
+                delay = .15f;
                 Invoke("WaterExplode", 0.15f);
                 break;
             case 4:
-                f = 4f;
+                delay = 4f;
                 Invoke("FallDown", .25f);
                 break;
             case 5:
-                f = .15f;
+                delay = .15f;
                 Invoke("CharacterExplode", 0.15f);
                 break;
             case 6:
                 WaterExplode();
                 break;
             case 7:
-                GameObject target = ObjectPooling.instance.GetObject("TargetLaserDie", false);
-                if (target != null)
+                GameObject targetLaser = ObjectPooling.instance.GetObject("TargetLaserDie", false);
+                if (targetLaser != null)
                 {
-                    target.transform.localRotation = Quaternion.Euler(Vector3.zero);
-                    target.transform.position = _Transform.position;
-                    target.SetActive(true);
+                    targetLaser.transform.localRotation = Quaternion.Euler(Vector3.zero);
+                    targetLaser.transform.position = _Transform.position;
+                    targetLaser.SetActive(true);
                 }
                 break;
         }
 
         // Only the first deactivation timer is kept, so a second death cannot extend or shorten
         // it.
-        if (!IsInvoking("D"))
+        if (!IsInvoking("Deactivate"))
         {
-            Invoke("D", f);
+            Invoke("Deactivate", delay);
         }
     }
 
-    void D()
+    void Deactivate()
     {
         gameObject.SetActive(false);
     }
 
     void FallDown()
     {
-        // Spins endlessly while shrinking; the loop ends when D disables the object and OnDisable
+        // Spins endlessly while shrinking; the loop ends when Deactivate disables the object and OnDisable
         // runs.
         _Child.DOLocalRotate(new Vector3(-360, 0, 0), .8f, RotateMode.LocalAxisAdd).SetEase(Ease.Linear).SetLoops(-1, LoopType.Incremental);
         _Transform.DOScale(Vector3.one * 0.2f, 1f).SetDelay(.25f);

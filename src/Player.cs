@@ -13,12 +13,12 @@ public class Player : MonoBehaviour
     private GameObject trail;
     private bool _Grounded;
 
-    private Transform shad;
+    private Transform _ShadowInstance;
 
     private void Awake()
     {
         // The shadow is a separate object that follows the ground under the player.
-        shad = (Transform)Instantiate(shadow, transform.position, Quaternion.identity);
+        _ShadowInstance = Instantiate(shadow, transform.position, Quaternion.identity);
     }
 
     private void FixedUpdate()
@@ -29,13 +29,13 @@ public class Player : MonoBehaviour
 
     private void Update()
     {
-        RaycastHit rch;
+        RaycastHit hit;
         // The shadow is only moved on a hit, so it stays at its last point over gaps.
-        Physics.Raycast(transform.position, Vector3.down, out rch, 100, _Ground);
+        Physics.Raycast(transform.position, Vector3.down, out hit, 100, _Ground);
 
-        if (rch.collider != null)
+        if (hit.collider != null)
         {
-            shad.position = rch.point;
+            _ShadowInstance.position = hit.point;
         }
     }
 
@@ -53,7 +53,7 @@ public class Player : MonoBehaviour
     private void Die()
     {
         Instantiate(_PartDie, transform.position, Quaternion.identity);
-        Destroy(shad.gameObject);
+        Destroy(_ShadowInstance.gameObject);
         Destroy(gameObject);
     }
 

@@ -22,12 +22,12 @@ public class SceneSpawner : MonoBehaviour
     private string[] _LevelsOver5 = { "5", "20" };
     private float _OldZ = 25.4f;
     /// <summary>
-    /// Background pool keys, used in turn by ran.
+    /// Background pool keys, used in turn by _BackgroundIndex.
     /// </summary>
-    private string[] s = { "CD", "FM3", "FM", "FM2", "SM1" };
-    private int ran;
+    private string[] _Backgrounds = { "CD", "FM3", "FM", "FM2", "SM1" };
+    private int _BackgroundIndex;
     private Transform latest;
-    private bool z = true;
+    private bool _RandomZ = true;
     private int _Create = 5;
     private void Awake()
     {
@@ -45,7 +45,7 @@ public class SceneSpawner : MonoBehaviour
             Spawn();
         }
         // Only the opening props get random z; later ones go at _Creator.
-        z = false;
+        _RandomZ = false;
     }
 
     public void CreateBG()
@@ -76,25 +76,25 @@ public class SceneSpawner : MonoBehaviour
 
     private void Background()
     {
-        GameObject g = ObjectPooling.instance.GetObject(s[ran]);
+        GameObject g = ObjectPooling.instance.GetObject(_Backgrounds[_BackgroundIndex]);
         if (g == null)
             return;
 
         float z = _Creator.position.z;
 
-        if (this.z)
+        if (_RandomZ)
         {
-            // Opening props with ran 3 or more are kept to z 50-63.
-            if (ran > 2)
+            // Opening props with _BackgroundIndex 3 or more are kept to z 50-63.
+            if (_BackgroundIndex > 2)
                 z = Random.Range(50f, 63f);
             else
                 z = Random.Range(10f, 63f);
         }
 
-        ran++;
-        if (ran == s.Length)
+        _BackgroundIndex++;
+        if (_BackgroundIndex == _Backgrounds.Length)
         {
-            ran = 0;
+            _BackgroundIndex = 0;
         }
         g.transform.position = new Vector3(0, 0, z);
         g.SetActive(true);
@@ -124,10 +124,10 @@ public class SceneSpawner : MonoBehaviour
         float _NewZ = latest == null ? _OldZ : latest.position.z;
 
         string _Level = string.Empty;
-        int f = GameManager.instance._Followers.Count + GameManager.instance._Followers2.Count;
+        int followers = GameManager.instance._Followers.Count + GameManager.instance._Followers2.Count;
         // A segment from _LevelsOver5 needs more than one follower and a score over 500, with a
         // one-in-three roll, and can only come while _Teleported is unset.
-        if (!GameSettings._Teleported && f > 1 && Random.Range(0, 3) == 1 && ScoreManager.instance._ScoreInt > 500)
+        if (!GameSettings._Teleported && followers > 1 && Random.Range(0, 3) == 1 && ScoreManager.instance._ScoreInt > 500)
         {
             _Level = _LevelsOver5[Random.Range(0, _LevelsOver5.Length)];
             GameSettings._Teleported = true;
@@ -137,7 +137,7 @@ public class SceneSpawner : MonoBehaviour
         {
             // More than 10 followers always qualifies, otherwise a 10% roll with more than 2; it
             // can only come while _TargetLaser is unset.
-            if (f > 10 || (Random.Range(0, 10) == 0 && f > 2))
+            if (followers > 10 || (Random.Range(0, 10) == 0 && followers > 2))
             {
                 if (!GameSettings._TargetLaser)
                 {

@@ -17,7 +17,7 @@ public class Teleporter : MonoBehaviour
 
     private int _FollowerCount = -1;
     private float _ExtraDelay = 0.05f;
-    private bool index, hit;
+    private bool _SecondExit, _Started;
     private bool _Played;
     private float _AddedDelay;
     private int _TeleportedCount;
@@ -28,8 +28,8 @@ public class Teleporter : MonoBehaviour
         _FollowerCount = 0;
         _TeleportedCount = 0;
         _AddedDelay = 0;
-        hit = false;
-        index = false;
+        _Started = false;
+        _SecondExit = false;
     }
 
     private void OnTriggerEnter(Collider other)
@@ -63,10 +63,10 @@ public class Teleporter : MonoBehaviour
             if (_End)
                 _AddedDelay += _ExtraDelay;
 
-            if (!hit)
+            if (!_Started)
             {
                 GameSettings._IsTeleporting = true;
-                hit = true;
+                _Started = true;
 
                 if (!_End)
                     GameSettings._IsSplitting = true;
@@ -79,12 +79,12 @@ public class Teleporter : MonoBehaviour
         Vector3 _Pos = Vector3.zero;
         // Exits alternate 0, 1, 0, ... per respawn; an end portal always uses exit 0 but still
         // toggles.
-        int _Index = index ? 1 : 0;
+        int _Index = _SecondExit ? 1 : 0;
 
         if (_End)
             _Index = 0;
 
-        index = !index;
+        _SecondExit = !_SecondExit;
         _Pos.x = _TeleportTo[_Index].position.x;
         _Pos.y = _TeleportTo[_Index].position.y + 2;
         _Pos.z = _TeleportTo[_Index].position.z;
