@@ -245,12 +245,12 @@ public class AdManager2 : MonoBehaviour {
 		AdsController.instance.showGameOverInterstitial();
 	}
 
-	public void ShowRewardVideo(int i, int j)
+	public void ShowRewardVideo(int prize, int gemRewardType)
 	{
 		// Set both values before starting the video, because the completion listener reads them
 		// when it fires.
-		GameSettings._GemRewardType = j;
-		GameSettings._RewardPrize = i;
+		GameSettings._GemRewardType = gemRewardType;
+		GameSettings._RewardPrize = prize;
 		AdsController.instance.showGiveCoinsRewardedVideo();
 	}
 

@@ -32,7 +32,7 @@ public class BoosterFunctionsPopup : MonoBehaviour
     /// </summary>
     public void UpdateGems()
     {
-        DOTween.To(() => (float)int.Parse(_GemText.text), x => _GemText.text = x.ToString("F0"), (float)GameManager.instance._Gems, 0.5f);
+        DOTween.To(() => (float)int.Parse(_GemText.text), x => _GemText.text = x.ToString("F0"), GameManager.instance._Gems, 0.5f);
     }
 
     public void BuyTwoTimesScore()

@@ -505,7 +505,7 @@ public class GameManager : MonoBehaviour
 
         // Each follower's jump is delayed _TimeAdd (0.1 s) more than the one before, so the fifth
         // jumps at 0.4 s; each chain starts again at zero.
-        float k = 0f;
+        float delay = 0f;
 
         for (int i = 0; i < _Followers.Count; i++)
         {
@@ -514,12 +514,12 @@ public class GameManager : MonoBehaviour
                 continue;
             }
 
-            _Followers[i].Jump(k);
+            _Followers[i].Jump(delay);
 
-            k += _TimeAdd;
+            delay += _TimeAdd;
         }
 
-        k = 0f;
+        delay = 0f;
 
         for (int i = 0; i < _Followers2.Count; i++)
         {
@@ -528,9 +528,9 @@ public class GameManager : MonoBehaviour
                 continue;
             }
 
-            _Followers2[i].Jump(k);
+            _Followers2[i].Jump(delay);
 
-            k += _TimeAdd;
+            delay += _TimeAdd;
         }
     }
 

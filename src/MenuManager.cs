@@ -191,13 +191,13 @@ public class MenuManager : MonoBehaviour
         {
             // The bought bonus is rounded up, e.g. score 47 with _ScoreIncrease 0.1 gives
             // Ceil(4.7) = 5, so 52.
-            float temp = Mathf.Ceil(ScoreManager.instance._ScoreInt * GameSettings._ScoreIncrease);
-            bonus += (int)temp;
+            float boughtBonus = Mathf.Ceil(ScoreManager.instance._ScoreInt * GameSettings._ScoreIncrease);
+            bonus += (int)boughtBonus;
             Invoke("ScoreUpdate", 3.0f);
 
             // combinedScore mirrors bonus here, then is doubled below; this is the value stored as
             // best and reported.
-            combinedScore += (int)temp;
+            combinedScore += (int)boughtBonus;
         }
         if (GameManager.instance._TwoTimesScore)
         {
@@ -210,13 +210,11 @@ public class MenuManager : MonoBehaviour
             }
         }
 
-        var analytics = KHD.FlurryAnalytics.Instance;
-        var newEvent = "Score";
         var dic = new Dictionary<string, string> {
             { "Score before boosters", ScoreManager.instance._ScoreInt.ToString() },
             { "Score after boosters", combinedScore.ToString() }
         };
-        analytics.LogEventWithParameters(newEvent, dic);
+        KHD.FlurryAnalytics.Instance.LogEventWithParameters("Score", dic);
 
         AnalyticsController.RegisterEventGameOverWithScore(combinedScore);
 
@@ -458,7 +456,7 @@ public class MenuManager : MonoBehaviour
             TextMeshProUGUI currency = _Currencies[GameSettings._GemRewardType];
             // Tweens from the shown number to the current gem total; the text must parse as an
             // integer.
-            DOTween.To(() => (float)int.Parse(currency.text), x => currency.text = x.ToString("F0"), (float)GameManager.instance._Gems, 0.5f);
+            DOTween.To(() => (float)int.Parse(currency.text), x => currency.text = x.ToString("F0"), GameManager.instance._Gems, 0.5f);
         }
     }
 

@@ -56,7 +56,7 @@ public class ObjectPooling : MonoBehaviour
     /// <summary>
     /// Creates the given amount of new gameobjects in the pool
     /// </summary>
-    public void CreateObjects(string name, int c)
+    public void CreateObjects(string name, int count)
     {
         GameObject obj = null;
         // If no prefab matches the name, obj stays null and AddObjects fails on Instantiate.
@@ -72,7 +72,7 @@ public class ObjectPooling : MonoBehaviour
             }
         }
 
-        AddObjects(obj, c, index);
+        AddObjects(obj, count, index);
     }
 
     public void AddObjects(GameObject type, int count, int index)
@@ -105,8 +105,7 @@ public class ObjectPooling : MonoBehaviour
                 {
                     if (!_AvailableObjects[i][num].activeInHierarchy)
                     {
-                        var rtn = _AvailableObjects[i][num];
-                        return rtn;
+                        return _AvailableObjects[i][num];
                     }
                 }
             }

@@ -98,11 +98,11 @@ public class ScrollRectSnap : MonoBehaviour
             bttn[i].transform.localScale = new Vector3(Mathf.Clamp(1 - (_Distance[i] / (_Width - 10)), 0.5f, 1), Mathf.Clamp(1 - (_Distance[i] / (_Width - 10)), 0.5f, 1), 1);
         }
 
-        float i_value = Mathf.Min(_Distance);
+        float minDistance = Mathf.Min(_Distance);
         for (int i = 0; i < bttn.Length; i++)
         {
             // On a tie, the last matching button wins.
-            if (i_value == _Distance[i])
+            if (minDistance == _Distance[i])
             {
                 if (_MinButtonNum != i)
                 {

@@ -14,6 +14,6 @@ public class ShortGlow : MonoBehaviour
     {
         GetComponent<UnityEngine.UI.Image>().DOFade(0, 0.5f).SetDelay(_Time).SetUpdate(true).OnComplete(() => {
             gameObject.SetActive(false);
-        }); ;
+        });
     }
 }

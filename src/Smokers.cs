@@ -7,6 +7,6 @@ public class Smokers : MonoBehaviour
 {
     private void Awake()
     {
-        gameObject.SetActive(Random.Range(0, 2) == 0 ? false : true);
+        gameObject.SetActive(Random.Range(0, 2) != 0);
     }
 }

@@ -79,49 +79,49 @@ public class SpinWheel : MonoBehaviour
         spinning = false;
         _Spin.SetActive(true);
 
-        int p = 0;
+        int prize = 0;
 
         switch (itemNumber)
         {
             case 0:
-                p = 10;
+                prize = 10;
                 break;
             case 1:
-                p = 11;
+                prize = 11;
                 break;
             case 2:
-                p = 12;
+                prize = 12;
                 break;
             case 3:
-                p = 13;
+                prize = 13;
                 break;
 
             case 4:
-                p = 14;
+                prize = 14;
                 break;
             case 5:
-                p = 15;
+                prize = 15;
                 break;
             case 6:
-                p = 16;
+                prize = 16;
                 break;
             case 7:
-                p = 17;
+                prize = 17;
                 break;
             case 8:
-                p = 18;
+                prize = 18;
                 break;
             case 9:
-                p = 19;
+                prize = 19;
                 break;
             case 10:
-                p = 20;
+                prize = 20;
                 break;
             case 11:
-                p = 21;
+                prize = 21;
                 break;
         }
-        Debug.Log(p);
+        Debug.Log(prize);
     }
 
     private int GetPrize()
@@ -129,10 +129,10 @@ public class SpinWheel : MonoBehaviour
         int index = 0;
         // A roll in [0, total weight) is walked through the running sum; with weights 1 and 3, a
         // roll of 2 picks the second item.
-        float i = Random.value * _totalSpawnWeight;
+        float roll = Random.value * _totalSpawnWeight;
         float cur = spawnList[0].weight;
         // The index never goes past the last item, whatever the rounding.
-        while (i > cur && index < spawnList.Length - 1)
+        while (roll > cur && index < spawnList.Length - 1)
         {
             index++;
             cur += spawnList[index].weight;
