@@ -5,11 +5,11 @@ using UnityEngine;
 public class BackgroundVisible : MonoBehaviour {
 
  
-    Transform t;
+    Transform _Parent;
 
 	void Awake ()
     {
-        t = transform.parent;
+        _Parent = transform.parent;
     }
 
     IEnumerator OnBecameInvisible()
@@ -17,10 +17,10 @@ public class BackgroundVisible : MonoBehaviour {
         // Even once off-screen, the parent stays active until its local z drops to -15 or below.
         yield return new WaitWhile(() =>
         {
-            return t.localPosition.z > -15;
+            return _Parent.localPosition.z > -15;
         });
 
-        t.gameObject.SetActive(false);
+        _Parent.gameObject.SetActive(false);
         yield break;
     }
 }

@@ -105,12 +105,12 @@ public class SceneSpawner : MonoBehaviour
     /// </summary>
     public void Difficulty()
     {
-        int i = ScoreManager.instance._ScoreInt;
-        if (i > 1000)
+        int score = ScoreManager.instance._ScoreInt;
+        if (score > 1000)
         {
             _CurrentLevels = _HardLevels;
         }
-        else if (i > 500)
+        else if (score > 500)
         {
             _CurrentLevels = _MediumLevels;
         }

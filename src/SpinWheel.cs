@@ -21,7 +21,7 @@ public class SpinWheel : MonoBehaviour
     public List<AnimationCurve> animationCurves;
     bool spinning;
     float anglePerItem;
-    int randomTime;
+    int turns;
     int itemNumber;
     public Spawnable[] spawnList;
     private float _totalSpawnWeight;
@@ -45,12 +45,12 @@ public class SpinWheel : MonoBehaviour
     public void Spin()
     {
         _Spin.SetActive(false);
-        randomTime = 5;
+        turns = 5;
         itemNumber = GetPrize();
 
         // Five full turns plus the prize offset; prize 2 gives 1800 + 180 = 1980.
-        float maxAngle = 360 * randomTime + (itemNumber * anglePerItem);
-        StartCoroutine(SpinTheWheel(2 * randomTime, maxAngle));
+        float maxAngle = 360 * turns + (itemNumber * anglePerItem);
+        StartCoroutine(SpinTheWheel(2 * turns, maxAngle));
     }
 
     IEnumerator SpinTheWheel(float time, float maxAngle)
